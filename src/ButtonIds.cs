@@ -8,7 +8,10 @@ public class ButtonIds
     /// Ids are the array index plus 100, so index 2 maps to 102.
     /// </summary>
     private const int BUTTON_INDEX_BASE = 100;
-    private static string[] buttonNames = new string[0];
+    private static string[] buttonNames = new string[] {
+        "Button_Sound_Mute", "Button_Music_Mute", "Button_More_Game", "Button_Previous_Bottle", "Button_Next_Bottle",
+        "Button_Retry", "Button_BuyLife", "Button_Get_Coins", "Button_Share", "Button_Rate"
+    };
 
 
     private static Dictionary<string, int> buttonDict = new Dictionary<string,int>();

@@ -1,0 +1,5 @@
+
+public class DialogId
+{
+    public const int DialogGameOver = 1;
+}

@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Gives each test an empty scene and empty PlayerPrefs in a temporary folder.</summary>
+public abstract class SceneTest : IDisposable
+{
+    protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+    protected SceneTest()
+    {
+        Host.Clear();
+        Host.SetDataPath(dataPath);
+    }
+
+    public void Dispose()
+    {
+        Host.Clear();
+        if (Directory.Exists(dataPath))
+            Directory.Delete(dataPath, true);
+    }
+}
