@@ -290,6 +290,12 @@ public class GameScene : Singleton<GameScene>
 		AdHelper.ShowBannerAds();
 		
 		RandomColorIndex();
+		// The chosen pair becomes the start colours of the background's two colour animators.
+		ColorChangableBackground background = sceneBackGround.GetComponent<ColorChangableBackground>();
+		background.colorChangeA.color = colorA[backgroundColorIndex];
+		background.colorChangeB.color = colorB[backgroundColorIndex];
+		background.colorChangeA.Init();
+		background.colorChangeB.Init();
 		
 		// recover camera pos
 		Camera.main.transform.position = cameraOriginalPos;

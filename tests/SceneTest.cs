@@ -15,6 +15,13 @@ public abstract class SceneTest : IDisposable
     {
         Host.Clear();
         Host.SetDataPath(dataPath);
+        Host.SetPlatform(RuntimePlatform.Android);
+        AdHelper.isVideoAvailable = false;
+    }
+
+    protected static bool Played(SoundIds id)
+    {
+        return GameObject.Find(id.ToString()).GetComponent<AudioSource>().isPlaying;
     }
 
     public void Dispose()
