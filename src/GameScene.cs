@@ -232,16 +232,16 @@ public class GameScene : Singleton<GameScene>
 
             // get extra score if bottle is nearly up straight
 			float	bottleUpAngle = Vector3.Angle(bottleCurrent.transform.up, Vector3.up);
-            // An angle under one degree from vertical scores 1, any other resting angle scores 2.
+            // An angle under one degree from vertical scores 2, any other resting angle scores 1.
             if (Mathf.Abs(bottleUpAngle) < 1)
-            {
-                score++;
-                Singleton<SoundManager>.Instance.PlaySound(SoundIds.SOUND_SCORE);
-            }
-            else
             {
                 score += 2;
                 Singleton<SoundManager>.Instance.PlaySound(SoundIds.SOUND_SCOREX);
+            }
+            else
+            {
+                score++;
+                Singleton<SoundManager>.Instance.PlaySound(SoundIds.SOUND_SCORE);
             }
 
             // Plane goes first so the new bottle spawns once the next target exists.

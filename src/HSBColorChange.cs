@@ -10,12 +10,12 @@ public class HSBColorChange
     /// </summary>
     private static readonly int[] colorType = {2, 0, 1, 2, 0, 1};
     private static readonly int[] colorChange = {1, -1, 1, -1, 1, -1};
-    private static readonly int[,] colorRangeMin = {
+    private int[,] colorRangeMin = {
         {255, 128, 128, 128, 128, 255},
         {128, 128, 128, 255, 255, 128},
         {128, 255, 255, 128, 128, 128},};
 
-    private static readonly int[,] colorRangeMax = {
+    private int[,] colorRangeMax = {
         {255, 255, 128, 128, 255, 255},
         {128, 128, 255, 255, 255, 255},
         {255, 255, 255, 255, 128, 128},};
@@ -78,8 +78,7 @@ public class HSBColorChange
         {
             for (int j = 0; j < 6; j++)
             {
-                // Replaces the placeholder 128 and 255 with mini and maxi; the tables are static,
-                // so this runs only the first time a value matches.
+                // Replaces the placeholder 128 and 255 with this instance's mini and maxi.
                 if (colorRangeMin[i, j] == 128) 
                     colorRangeMin[i, j] = mini;
                 else if (colorRangeMin[i, j] == 255) 

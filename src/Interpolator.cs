@@ -102,10 +102,9 @@ public class Interpolator
 
     public void SetToEnd() 
     {
-        // Does not set done or rescale value, so Get returns 1 rather than end until the next
-        // Update.
         timer = duration;
-        value = 1;
+        value = end;
+        done = true;
     }
 
     public void Update()
@@ -186,8 +185,8 @@ public class Interpolator
     {
         if (val < 0.363636f)
         {
-            // This coefficient differs from the 7.5625 used in the other segments.
-            val = 7.5685f * val * val;
+            // 7.5625 = (11/4)^2, so this segment reaches exactly 1 at 4/11.
+            val = 7.5625f * val * val;
         }
         else if (val < 0.727272f)
         {

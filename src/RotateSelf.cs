@@ -7,7 +7,7 @@ public class RotateSelf : MonoBehaviour
 
     void Update()
     {
-        // Always turns about world up; the direction field has no effect here.
-        transform.Rotate(Vector3.up * speed * Time.deltaTime);
+        // Turns about direction, in local space.
+        transform.Rotate(direction * speed * Time.deltaTime);
     }
 }
