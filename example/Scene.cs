@@ -26,6 +26,7 @@ public class Scene
         return scene;
     }
 
+    /// <summary>Roots are built inactive and, unless they start hidden, activated once all is wired.</summary>
     GameObject Make(string name, GameObject parent = null, bool startActive = true)
     {
         var go = new GameObject(name);
@@ -37,8 +38,6 @@ public class Scene
             if (startActive)
                 roots.Add(go);
         }
-        if (!startActive)
-            go.SetActive(false);
         return go;
     }
 
