@@ -17,7 +17,7 @@ namespace UnityEngine
 
         public static Camera main
         {
-            get { return Host.Live().OfType<Camera>().FirstOrDefault(c => c.enabled); }
+            get { return Host.LiveComponents().OfType<Camera>().FirstOrDefault(c => c.enabled); }
         }
     }
 

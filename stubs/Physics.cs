@@ -54,7 +54,7 @@ namespace UnityEngine
 
         internal static void Step(float deltaTime)
         {
-            var live = Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
+            var live = Host.LiveComponents().ToList();
             var boxes = live.OfType<BoxCollider>().Where(b => !b.isTrigger).ToList();
             foreach (Rigidbody body in live.OfType<Rigidbody>())
             {
