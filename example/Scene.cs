@@ -56,7 +56,9 @@ public class Scene
 
         Add<UIEventManager>("UIEventManager");
         stateManager = Add<UIStateManager>("UIStateManager");
-        var dialog = Make("DialogDemo", null, false).AddComponent<DialogDismissListener>().gameObject.AddComponent<DialogDemo>();
+        GameObject dialogObject = Make("DialogDemo", null, false);
+        dialogObject.AddComponent<DialogDismissListener>();
+        var dialog = dialogObject.AddComponent<DialogDemo>();
         Add<Animation>("DialogPanel", dialog.gameObject).AddClip("open", 0.3f);
         dialog.buttonClose = Add<UIButton>("ButtonClose", dialog.gameObject);
         stateManager.dialogs = new Dialog[] { dialog };
@@ -72,8 +74,9 @@ public class Scene
         colors.colorChangeA.changeSpeed = colors.colorChangeB.changeSpeed = 30;
 
         var planePrefab = Make("Platform", null, false);
-        planePrefab.AddComponent<Platform>().textureObject = Make("Texture", planePrefab);
-        planePrefab.GetComponent<Platform>().textureObject.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+        GameObject planeTexture = Make("Texture", planePrefab);
+        planeTexture.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
+        planePrefab.AddComponent<Platform>().textureObject = planeTexture;
         planePrefab.AddComponent<BoxCollider>();
 
         var bottlePrefab = Make("Bottle", null, false);
