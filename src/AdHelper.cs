@@ -168,6 +168,7 @@ public class AdHelper : MonoBehaviour {
         tex.Apply();
 
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
         // File time gives each call its own name. This class never deletes these files.
         string imagePath = Application.persistentDataPath + "/" + System.DateTime.Now.ToFileTime().ToString() + ".png";
         System.IO.File.WriteAllBytes(imagePath, screenshot);

@@ -24,9 +24,9 @@ public class Platform : MonoBehaviour
             textureObject.GetComponent<Renderer>().sharedMaterial = materials[materialIndex];
         }
 
-        // Texture repeats by the x/y scale ratio, so it keeps its aspect as planes narrow; the
-        // material is shared.
-        textureObject.GetComponent<Renderer>().sharedMaterial.SetTextureScale("_MainTex", new Vector2(localScale.x / localScale.y, 1));
+        // Texture repeats by the x/y scale ratio, so it keeps its aspect as planes narrow; each
+        // plane sets it on its own copy of the material.
+        textureObject.GetComponent<Renderer>().material.SetTextureScale("_MainTex", new Vector2(localScale.x / localScale.y, 1));
     }
 
     public void Dismiss()

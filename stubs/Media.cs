@@ -24,6 +24,18 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material sharedMaterial;
+        [NonSerialized] Material own;
+
+        // The first read copies the shared material for this renderer alone.
+        public Material material
+        {
+            get
+            {
+                if (own == null || sharedMaterial != own)
+                    sharedMaterial = own = new Material(sharedMaterial);
+                return own;
+            }
+        }
     }
 
     public class Shader
@@ -37,13 +49,14 @@ namespace UnityEngine
         public Shader shader;
         public readonly Dictionary<string, object> properties = new Dictionary<string, object>();
         public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) : this(source.shader) { foreach (var pair in source.properties) properties[pair.Key] = pair.Value; }
         public void SetColor(string name, Color value) { properties[name] = value; }
         public void SetTextureScale(string name, Vector2 scale) { properties[name + "_Scale"] = scale; }
     }
 
     public enum TextureFormat { RGB24 }
 
-    public class Texture2D
+    public class Texture2D : Object
     {
         readonly int width, height;
         readonly byte[] pixels;
