@@ -31,7 +31,7 @@ namespace UnityEngine
         {
             get
             {
-                if (own == null || sharedMaterial != own)
+                if (sharedMaterial != own)
                     sharedMaterial = own = new Material(sharedMaterial);
                 return own;
             }
