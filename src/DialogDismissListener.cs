@@ -6,7 +6,7 @@ public class DialogDismissListener : MonoBehaviour
     /// <summary>
     /// Measured in real time, so a changed Time.timeScale does not stretch the closing delay.
     /// </summary>
-    private const float DIALOG_DISMISS_DURATIONX = 0.19f;
+    private const float DIALOG_DISMISS_DURATION = 0.19f;
 
     private List<EventDelegate> onFinished = new List<EventDelegate>();
 
@@ -80,7 +80,7 @@ public class DialogDismissListener : MonoBehaviour
         }
 
         // Once 0.19 s of real time has passed, the object is hidden and the callbacks run.
-        if (Time.realtimeSinceStartup - startTime > DIALOG_DISMISS_DURATIONX)        
+        if (Time.realtimeSinceStartup - startTime > DIALOG_DISMISS_DURATION)        
         {
             GameHelper.SetActive(gameObject, false);
             EventDelegate.Execute(this.onFinished);

@@ -23,7 +23,7 @@ public class GameScene : Singleton<GameScene>
     public ObjectPooling bottleList;
     public Rigidbody bottleCurrent;
     public Collider planeCurrent;
-    Platform planeXXCurrent;
+    Platform platformCurrent;
 
     // physics & timing settings
     private bool holdingBottle = false;
@@ -268,7 +268,7 @@ public class GameScene : Singleton<GameScene>
         }
 
         planeCurrent = null;
-        planeXXCurrent = null;
+        platformCurrent = null;
         bottleCurrent = null;
 		bottleLast = null;
     }
@@ -307,7 +307,7 @@ public class GameScene : Singleton<GameScene>
         }
 
         planeCurrent = null;
-        planeXXCurrent = null;
+        platformCurrent = null;
         EnableBlurEffect(false);
 
         GenerateBottle(true);
@@ -403,17 +403,17 @@ public class GameScene : Singleton<GameScene>
         Vector3 newPlaneScale = new Vector3(planeLength, PLANE_HEIGHT, 8f);
 
 		// Only one pooled plane is in use; later planes tween the same object to the new spot.
-		if (planeXXCurrent == null)
+		if (platformCurrent == null)
 		{
-			planeXXCurrent = GetNextAvailiablePlaneInstance();
-			planeCurrent = planeXXCurrent.GetComponent<BoxCollider>();
-			planeXXCurrent.Initialize(null, -1, newPlanePos, newPlaneScale);
+			platformCurrent = GetNextAvailiablePlaneInstance();
+			planeCurrent = platformCurrent.GetComponent<BoxCollider>();
+			platformCurrent.Initialize(null, -1, newPlanePos, newPlaneScale);
 		}
 		else
 		{
-			Vector3 oldPlanePos = planeXXCurrent.transform.position;
-			planeXXCurrent.Initialize(null, -1, oldPlanePos, newPlaneScale);
-			GameHelper.MoveToPosition(planeXXCurrent.gameObject, oldPlanePos, newPlanePos, iTween.EaseType.easeOutQuad, 0, 0.2f, "AnimationEnd");
+			Vector3 oldPlanePos = platformCurrent.transform.position;
+			platformCurrent.Initialize(null, -1, oldPlanePos, newPlaneScale);
+			GameHelper.MoveToPosition(platformCurrent.gameObject, oldPlanePos, newPlanePos, iTween.EaseType.easeOutQuad, 0, 0.2f, "AnimationEnd");
 			// Wakes the landed bottle so physics reacts to the plane moving under it.
 			if (bottleLast != null)
 				bottleLast.WakeUp();

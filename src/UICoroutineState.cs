@@ -11,14 +11,14 @@ public abstract class UICoroutineState : UIState
 
     }
 
-    public override void InternalEnter(UIState preState, bool isBack, System.Action onStart, System.Action onFinsih, params System.Object[] objects)
+    public override void InternalEnter(UIState preState, bool isBack, System.Action onStart, System.Action onFinish, params System.Object[] objects)
     {
         // Runs on UIEventManager because a state may not be a MonoBehaviour able to run
         // coroutines.
-        UIEventManager.Instance.StartCoroutine(EnterCoroutine(preState, isBack, onStart, onFinsih, objects));
+        UIEventManager.Instance.StartCoroutine(EnterCoroutine(preState, isBack, onStart, onFinish, objects));
     }
 
-    IEnumerator EnterCoroutine(UIState preState, bool isBack, System.Action onStart, System.Action onFinsih, params System.Object[] objects)
+    IEnumerator EnterCoroutine(UIState preState, bool isBack, System.Action onStart, System.Action onFinish, params System.Object[] objects)
     {
         if (onStart != null)
             onStart();
@@ -45,16 +45,16 @@ public abstract class UICoroutineState : UIState
 
         Enable = true;
 
-        if (onFinsih != null)
-            onFinsih();
+        if (onFinish != null)
+            onFinish();
     }
 
-    public override void InternalExit(UIState nextState, bool isBack, System.Action onStart, System.Action onFinsih, params System.Object[] objects)
+    public override void InternalExit(UIState nextState, bool isBack, System.Action onStart, System.Action onFinish, params System.Object[] objects)
     {
-        UIEventManager.Instance.StartCoroutine(ExitCoroutine(nextState, isBack, onStart, onFinsih, objects));
+        UIEventManager.Instance.StartCoroutine(ExitCoroutine(nextState, isBack, onStart, onFinish, objects));
     }
 
-    IEnumerator ExitCoroutine(UIState nextState, bool isBack, System.Action onStart, System.Action onFinsih, params System.Object[] objects)
+    IEnumerator ExitCoroutine(UIState nextState, bool isBack, System.Action onStart, System.Action onFinish, params System.Object[] objects)
     {
         if (onStart != null)
             onStart();
@@ -73,7 +73,7 @@ public abstract class UICoroutineState : UIState
 
         Enable = true;
 
-        if (onFinsih != null)
-            onFinsih();
+        if (onFinish != null)
+            onFinish();
     }
 }

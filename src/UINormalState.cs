@@ -12,9 +12,9 @@ public abstract class UINormalState : UIState
     }
 
     /// <summary>
-    /// Everything completes in the same call, so onFinsih runs before this method returns.
+    /// Everything completes in the same call, so onFinish runs before this method returns.
     /// </summary>
-    public override void InternalEnter(UIState preState, bool isBack, System.Action onStart, System.Action onFinsih, params System.Object[] objects)
+    public override void InternalEnter(UIState preState, bool isBack, System.Action onStart, System.Action onFinish, params System.Object[] objects)
     {
         if (onStart != null)
             onStart();
@@ -36,11 +36,11 @@ public abstract class UINormalState : UIState
 
         Enable = true;
 
-        if (onFinsih != null)
-            onFinsih();
+        if (onFinish != null)
+            onFinish();
     }
 
-    public override void InternalExit(UIState nextState, bool isBack, System.Action onStart, System.Action onFinsih, params System.Object[] objects)
+    public override void InternalExit(UIState nextState, bool isBack, System.Action onStart, System.Action onFinish, params System.Object[] objects)
     {
         if (onStart != null)
             onStart();
@@ -53,7 +53,7 @@ public abstract class UINormalState : UIState
 
         Enable = true;
 
-        if (onFinsih != null)
-            onFinsih();
+        if (onFinish != null)
+            onFinish();
     }
 }

@@ -13,9 +13,9 @@ public abstract class UIState
     /// </summary>
     public float animTime;
 
-    public abstract void InternalEnter(UIState preState, bool isBack, System.Action onStart, System.Action onFinsih, params System.Object[] objects);
+    public abstract void InternalEnter(UIState preState, bool isBack, System.Action onStart, System.Action onFinish, params System.Object[] objects);
 
-    public abstract void InternalExit(UIState nextState, bool isBack, System.Action onStart, System.Action onFinsih, params System.Object[] objects);
+    public abstract void InternalExit(UIState nextState, bool isBack, System.Action onStart, System.Action onFinish, params System.Object[] objects);
 
     public abstract void Enter(UIState preState, bool isBack, params System.Object[] objects);
 
