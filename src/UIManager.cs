@@ -27,7 +27,7 @@ public class UIManager : MonoBehaviour,OnButtonClickListener {
     public DialogGameOver dialogGameOver;
 
     int frameCount;
-    bool flag = true;
+    bool crossPromotePending = true;
 
     bool fakeLoadingShowing = true;
     
@@ -77,11 +77,11 @@ public class UIManager : MonoBehaviour,OnButtonClickListener {
             AdHelper.HideFakeLoading();
         }
 
-        // flag clears only when the host reports the promo was shown, so after frame 250 it is
-        // retried every frame while the title is up. The host call is skipped until the other
-        // conditions hold.
-        if(flag && frameCount > 250 && (title != null && title.active) && AdHelper.ShowCrossPromote()) {
-            flag = false;
+        // crossPromotePending clears only when the host reports the promo was shown, so after
+        // frame 250 it is retried every frame while the title is up. The host call is skipped
+        // until the other conditions hold.
+        if(crossPromotePending && frameCount > 250 && (title != null && title.active) && AdHelper.ShowCrossPromote()) {
+            crossPromotePending = false;
         }
 
         // The video button is hidden whenever no video is ready. It is shown again only on the
@@ -287,10 +287,10 @@ public class UIManager : MonoBehaviour,OnButtonClickListener {
         }
 
         // Off-screen x is half the NGUI width plus a 70 unit margin, using integer halving. With
-        // the default width of 480, xx is 310, so the banner enters from -310, stops at 0 and
-        // leaves to +310.
-        float xx = nguiWidth / 2 + 70;
-        winAnimation.transform.localPosition = new Vector3(-xx, 100, 0);
+        // the default width of 480, offScreenX is 310, so the banner enters from -310, stops at 0
+        // and leaves to +310.
+        float offScreenX = nguiWidth / 2 + 70;
+        winAnimation.transform.localPosition = new Vector3(-offScreenX, 100, 0);
 
         GameHelper.SetActive(winAnimation, true);
 
@@ -303,7 +303,7 @@ public class UIManager : MonoBehaviour,OnButtonClickListener {
         // the exit tween.
         yield return new WaitForSeconds(0.3f * 2);
 
-        animation = TweenPosition.Begin(winAnimation, 0.2f, new Vector3(xx, 100, 0));
+        animation = TweenPosition.Begin(winAnimation, 0.2f, new Vector3(offScreenX, 100, 0));
         animation.usingAnimationCurve = false;
         animation.method = UITweener.Method.BackIn;
         animation.xFactor = 1;
@@ -342,17 +342,17 @@ public class UIManager : MonoBehaviour,OnButtonClickListener {
         // The previous pass left alpha at 0, so it is restored before each new cycle.
         tutorialHand.GetComponent<UISprite>().alpha = 1;
 
-        TweenAlpha animation2 = TweenAlpha.Begin(tutorialHand, timeFadeOut, 0);
-        animation2.usingAnimationCurve = false;
+        TweenAlpha fadeAnimation = TweenAlpha.Begin(tutorialHand, timeFadeOut, 0);
+        fadeAnimation.usingAnimationCurve = false;
         // The fade starts 0.2s before the move ends. The move ends at 0.4 + 0.6 = 1.0s, the fade
         // starts at 0.8s, and the hand is gone at 1.1s.
-        animation2.delay = timeMove + timeMoveStartDelay - 0.2f;
-        animation2.method = UITweener.Method.Linear;
-        animation2.xFactor = 1;
+        fadeAnimation.delay = timeMove + timeMoveStartDelay - 0.2f;
+        fadeAnimation.method = UITweener.Method.Linear;
+        fadeAnimation.xFactor = 1;
 
         // Each finished fade restarts the cycle. The loop ends only once the hand is inactive,
         // because PlayTutorialAnimation then returns early.
-        EventDelegate.Add(animation2.onFinished, delegate () {
+        EventDelegate.Add(fadeAnimation.onFinished, delegate () {
             TutorialOnFinished();
         });
     }
