@@ -117,8 +117,7 @@ public class GameScene : Singleton<GameScene>
         if (!Var.FIXED_HEIGHT)
         {
             // assume width is 7.2f here
-            float newheight = width / (2 * screenAspect);
-            height = newheight * 2f;
+            height = width / (2 * screenAspect) * 2f;
             if (height >= 11.9f)
                 Var.VY_MAX = 27.7f;
             else
@@ -127,8 +126,7 @@ public class GameScene : Singleton<GameScene>
         else
         {
             float orthSize = Camera.main.orthographicSize;
-            float newWidth = orthSize * 2 * screenAspect;
-            width = newWidth;
+            width = orthSize * 2 * screenAspect;
             height = orthSize * 2;
             // Taller views get a higher launch speed cap.
             if (height >= 11.9f)
@@ -193,8 +191,7 @@ public class GameScene : Singleton<GameScene>
         // tricky control: rotate the bottle by elapsed time each frame instead of by physics
         if (powerEnough && !isUsePhysicsRotate && !bottleColPlane)
         {
-            float time = Time.realtimeSinceStartup;
-            float lerpValue = Mathf.Clamp01((time - timeFlipStart) / timeTotal);
+            float lerpValue = Mathf.Clamp01((Time.realtimeSinceStartup - timeFlipStart) / timeTotal);
 
             bottleCurrent.transform.localEulerAngles = new Vector3(
                 360 * lerpValue,
@@ -343,15 +340,15 @@ public class GameScene : Singleton<GameScene>
 		
 		if (score < 10)
 		{
-        	planeLength = Random.Range(2f, (float)MAX_PLANE_LENGTH_COUNT);
+        	planeLength = Random.Range(2f, MAX_PLANE_LENGTH_COUNT);
 		}
 		else if (score < 20)
 		{
-        	planeLength = Random.Range(1.5f, (float)MAX_PLANE_LENGTH_COUNT - 0.5f);
+        	planeLength = Random.Range(1.5f, MAX_PLANE_LENGTH_COUNT - 0.5f);
 		}
 		else
 		{
-        	planeLength = Random.Range(1f, (float)MAX_PLANE_LENGTH_COUNT - 1);
+        	planeLength = Random.Range(1f, MAX_PLANE_LENGTH_COUNT - 1);
 		}
 		
         float pl = lastPlaneX - lastPlaneWidth * 0.5f;
@@ -389,7 +386,7 @@ public class GameScene : Singleton<GameScene>
 		// and centred.
 		if (GamePreferences.Instance.IsNotificationOn || score == 0)
 		{
-	        planeLength = (float)MAX_PLANE_LENGTH_COUNT;
+	        planeLength = MAX_PLANE_LENGTH_COUNT;
 	        planeX = 0;
 		}
 
@@ -397,9 +394,7 @@ public class GameScene : Singleton<GameScene>
         lastPlaneX = planeX;
 
         // generate plane pos
-        float PLANE_Y = cameraOriginalPos.y;
-
-        Vector3 newPlanePos = new Vector3(planeX, PLANE_Y, 0);
+        Vector3 newPlanePos = new Vector3(planeX, cameraOriginalPos.y, 0);
         Vector3 newPlaneScale = new Vector3(planeLength, PLANE_HEIGHT, 8f);
 
 		// Only one pooled plane is in use; later planes tween the same object to the new spot.
@@ -435,7 +430,7 @@ public class GameScene : Singleton<GameScene>
         }
         else
         {
-            bottleCurrent.centerOfMass = -Vector3.zero;
+            bottleCurrent.centerOfMass = Vector3.zero;
         }
 
         bottleCurrent.transform.position = resetPos;
@@ -474,7 +469,7 @@ public class GameScene : Singleton<GameScene>
         // Time to fall back from the apex through spaceLeft, from s = g*t*t/2; zero when the apex
         // is too low.
         float dropTimeNeeded = spaceLeft < 0 ? 0 : Mathf.Sqrt(2 * spaceLeft / accelY);
-        powerEnough = (spaceLeft < 0) ? false : true;
+        powerEnough = spaceLeft >= 0;
 		
         bottleCurrent.isKinematic = true;
         Vector3 bottleP = bottleCurrent.position;

@@ -190,21 +190,18 @@ public class Interpolator
         }
         else if (val < 0.727272f)
         {
-            float scale = 7.5625f;
             float shifted = val - 0.545454f;
-            val = scale * shifted * shifted + 0.75f;
+            val = 7.5625f * shifted * shifted + 0.75f;
         }
         else if (val < 0.90909f)
         {
-            float scale = 7.5625f;
             float shifted = val - 0.818181f;
-            val = scale * shifted * shifted + 0.9375f;
+            val = 7.5625f * shifted * shifted + 0.9375f;
         }
         else
         {
-            float scale = 7.5625f;
             float shifted = val - 0.9545454f;
-            val = scale * shifted * shifted + 0.984375f;
+            val = 7.5625f * shifted * shifted + 0.984375f;
         }
         return val;
     }
