@@ -336,7 +336,7 @@ public class GameScene : Singleton<GameScene>
     public void GeneratePlane()
     {
         // calculat new plane pos and width
-        float planeLength = 3;
+        float planeLength = MAX_PLANE_LENGTH_COUNT;
 		
 		if (score < 10)
 		{
@@ -570,8 +570,8 @@ public class GameScene : Singleton<GameScene>
 
         // Ring buffer of five samples in pixels per second; the count caps at five.
         dragVel[dragVelTop] = delta / deltaTime;
-        dragVelTop = (dragVelTop + 1) % 5;
-        dragVelCount = Mathf.Min(dragVelCount + 1, 5);
+        dragVelTop = (dragVelTop + 1) % dragVel.Length;
+        dragVelCount = Mathf.Min(dragVelCount + 1, dragVel.Length);
     }
 
     public void EnableBlurEffect(bool enabled)

@@ -74,9 +74,9 @@ public class HSBColorChange
 
         // Init Array
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < rgb.Length; i++)
         {
-            for (int j = 0; j < 6; j++)
+            for (int j = 0; j < colorType.Length; j++)
             {
                 // Replaces the placeholder 128 and 255 with this instance's mini and maxi.
                 if (colorRangeMin[i, j] == 128) 
@@ -95,7 +95,7 @@ public class HSBColorChange
 
         arrayIndex = 0;
         // Starts at the first step whose ranges hold the current colour, or at step 0.
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < colorType.Length; i++)
         {
             if (rgb[0] <= colorRangeMax[0, i] && rgb[0] >= colorRangeMin[0, i] &&
                 rgb[1] <= colorRangeMax[1, i] && rgb[1] >= colorRangeMin[1, i] &&
@@ -120,13 +120,13 @@ public class HSBColorChange
         {
             rgb[colorType[arrayIndex]] = mini;
             arrayIndex++;
-            arrayIndex %= 6;
+            arrayIndex %= colorType.Length;
         }
         else if (colorChange[arrayIndex] > 0 && rgb[colorType[arrayIndex]] >= maxi)
         {
             rgb[colorType[arrayIndex]] = maxi;
             arrayIndex++;
-            arrayIndex %= 6;
+            arrayIndex %= colorType.Length;
         }
 
         color.r = rgb[0] / 255f;
