@@ -52,6 +52,23 @@ public class GameTests : SceneTest
     }
 
     [Fact]
+    public void UprightLandingScoresTwoAndTiltedOne()
+    {
+        scene.game.isUsePhysicsRotate = false;
+        scene.Drag(0, 600);
+        Host.Frames(60);
+        Assert.Equal(2, scene.game.score);
+        Assert.True(Played(SoundIds.SOUND_SCOREX));
+
+        scene.game.isUsePhysicsRotate = true;
+        scene.game.StartGame();
+        scene.Drag(0, 600);
+        Host.Frames(60);
+        Assert.Equal(1, scene.game.score);
+        Assert.True(Played(SoundIds.SOUND_SCORE));
+    }
+
+    [Fact]
     public void MissRestartsTheRoundWithNewColoursAndEveryFourthRoundAnInterstitial()
     {
         for (int round = 2; round <= 4; round++)

@@ -1,26 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-public class SlipTests : SceneTest
+public class PartTests : SceneTest
 {
-    [Fact]
-    public void UprightLandingScoresTwoAndTiltedOne()
-    {
-        Scene scene = Scene.Build();
-        scene.game.isUsePhysicsRotate = false;
-        scene.Drag(0, 600);
-        Host.Frames(60);
-        Assert.Equal(2, scene.game.score);
-        Assert.True(Played(SoundIds.SOUND_SCOREX));
-
-        scene.game.isUsePhysicsRotate = true;
-        scene.game.StartGame();
-        scene.Drag(0, 600);
-        Host.Frames(60);
-        Assert.Equal(1, scene.game.score);
-        Assert.True(Played(SoundIds.SOUND_SCORE));
-    }
-
     [Fact]
     public void BounceIsContinuousAtFourEleventhsAndEndsAtOne()
     {
