@@ -26,9 +26,9 @@ public class GamePreferences
     }
 
     /// <summary>
-    /// On until the tutorial has been hidden once.
+    /// On until the tutorial has been hidden once. Stored under its earlier key, notification_on.
     /// </summary>
-    public bool IsNotificationOn
+    public bool IsTutorialOn
     {
         get { return GetBool("notification_on", true); }
         set { SetBool("notification_on", value); }

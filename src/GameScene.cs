@@ -384,7 +384,7 @@ public class GameScene : Singleton<GameScene>
 		
 		// The first plane of a round, and every plane while this preference is on, is full length
 		// and centred.
-		if (GamePreferences.Instance.IsNotificationOn || score == 0)
+		if (GamePreferences.Instance.IsTutorialOn || score == 0)
 		{
 	        planeLength = MAX_PLANE_LENGTH_COUNT;
 	        planeX = 0;

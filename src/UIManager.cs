@@ -267,7 +267,7 @@ public class UIManager : MonoBehaviour,OnButtonClickListener {
         if (visible) {
             PlayTutorialAnimation();
         } else {
-            GamePreferences.Instance.IsNotificationOn = false;
+            GamePreferences.Instance.IsTutorialOn = false;
         }
     }
 

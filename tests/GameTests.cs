@@ -192,7 +192,7 @@ public class GameTests : SceneTest
     [Fact]
     public void GeneratePlaneLengthFollowsTheScoreBandInsideTheWidthBesideTheLastPlane()
     {
-        GamePreferences.Instance.IsNotificationOn = false;
+        GamePreferences.Instance.IsTutorialOn = false;
         foreach (var band in new[] { (score: 5, longest: 3f), (score: 15, longest: 2.5f), (score: 25, longest: 2f) })
         {
             for (int i = 0; i < 10; i++)
